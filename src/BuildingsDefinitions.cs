@@ -86,11 +86,11 @@ public class BuildingsDefinitions : MonoBehaviour
         return null;
     }
     /// <summary>
-    /// Searches every definition by name and returns null when absent.
+    /// Searches the given list by name and returns null when absent.
     /// </summary>
     public Building GetBuildingFromList(Building[] listOfBuildings, string buildingName)
     {
-        foreach (Building b in this.AllBuildingsIter())
+        foreach (Building b in listOfBuildings)
         {
             if (b.name == buildingName)
             {

@@ -57,6 +57,8 @@ public class CameraManager : MonoBehaviour
 
     public void Update()
     {
+        if (!ManageGestures() && !MouseGestures())
+            MoveAndTap();
         // Eases toward the Cursor at a rate of 16 × deltaTime. A building drag clears CanMove, and
         // mouse-up in LateUpdate sets it again.
         if (CanMove)

@@ -17,9 +17,9 @@ public class LevelingSystem : MonoBehaviour
         player.Exp += value;
         int safeExit = 0;
 
-        // Strict comparison, so experience exactly at the threshold does not level up. Each level
-        // resets energy to 20 and opens a popup. At most 100 levels are gained per call.
-        while (player.Exp > expNeededToPassLevel[player.Level] && safeExit<100)
+        // Experience at or above the threshold levels up. Each level resets energy to 20 and opens
+        // a popup. At most 100 levels are gained per call.
+        while (player.Exp >= expNeededToPassLevel[player.Level] && safeExit<100)
         {
             player.Exp -= expNeededToPassLevel[player.Level];
             player.Level++;

@@ -112,8 +112,8 @@ public class MapLoader : MonoBehaviour
             this.objID = t.name.Replace("(Clone)", string.Empty);
             this.posx = t.position.x;
             this.posz = t.position.z;
-            // Truncated to whole degrees. Example: 89.9 is saved as 89.
-            this.yrot = (int)t.eulerAngles.y;
+            // Rounded to whole degrees. Example: 89.9 is saved as 90.
+            this.yrot = Mathf.RoundToInt(t.eulerAngles.y);
         }
 
         public void Write(BinaryWriter writer)

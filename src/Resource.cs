@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class Resource
+{
+    public string name;
+    public int count;
+}
