@@ -65,7 +65,7 @@ public static class Program
                     break;
                 case "show":
                     foreach (var go in w.Length > 1 ? new[] { Find(w[1]) } : PlayerLoop.Objects.Where(g => g.transform.parent == null).ToArray())
-                        Show(go.transform, 0);
+                        Show(go.transform, 0, w.Length > 1);
                     break;
                 default:
                     Console.WriteLine("unknown line: " + line);
@@ -96,8 +96,9 @@ public static class Program
             : go.GetComponents<Component>().FirstOrDefault(c => c.GetType().Name == component) ?? throw new Exception(name + " has no " + component);
     }
 
-    // The active hierarchy: names, texts, slider values, and each building's position, y rotation, state and colour.
-    static void Show(Transform t, int depth)
+    // The active hierarchy: names, texts, slider values, each building's position, y rotation, state and colour,
+    // and below a named object the local transforms.
+    static void Show(Transform t, int depth, bool transforms)
     {
         if (!t.gameObject.activeSelf)
             return;
@@ -108,11 +109,13 @@ public static class Program
         var slider = t.GetComponent<Slider>();
         if (slider != null)
             line += $" {slider.value:F2}";
+        if (transforms)
+            line += $" local {t.localPosition} rot {t.localEulerAngles}";
         var building = t.GetComponent<RuntimeBuilding>();
         if (building != null)
             line += $" at {t.position} rot {t.eulerAngles.y:F0} {building.state} {t.GetComponent<Renderer>().sharedMaterials[0].color}";
         Console.WriteLine(line);
         foreach (Transform child in t)
-            Show(child, depth + 1);
+            Show(child, depth + 1, transforms);
     }
 }

@@ -251,7 +251,8 @@ public class JobTests : SceneTest
     {
         var defs = BuildingsDefinitions.Instance;
         Assert.Equal("Villa", defs.GetBuildingByName("Villa").name);
-        Assert.Equal("Farm", defs.GetBuildingByPrefabName("Farm").name);
+        defs.GetBuildingByName("Farm").prefab.name = "FarmPrefab";
+        Assert.Equal("Farm", defs.GetBuildingByPrefabName("FarmPrefab").name);
         Assert.Equal(new[] { "Villa", "House", "Farm", "Market", "Tower" }, defs.GetAllBuildings().Select(b => b.name));
         var list = new Building[] { defs.GetBuildingByName("Farm") };
         Assert.Same(list[0], defs.GetBuildingFromList(list, "Farm"));
