@@ -109,11 +109,11 @@ public static class Program
         var slider = t.GetComponent<Slider>();
         if (slider != null)
             line += $" {slider.value:F2}";
-        if (transforms)
-            line += $" local {t.localPosition} rot {t.localEulerAngles}";
         var building = t.GetComponent<RuntimeBuilding>();
         if (building != null)
             line += $" at {t.position} rot {t.eulerAngles.y:F0} {building.state} {t.GetComponent<Renderer>().sharedMaterials[0].color}";
+        else if (transforms)
+            line += $" local {t.localPosition} rot {t.localEulerAngles}";
         Console.WriteLine(line);
         foreach (Transform child in t)
             Show(child, depth + 1, transforms);
