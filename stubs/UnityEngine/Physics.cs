@@ -69,21 +69,18 @@ public static class Physics
 
     static float Axis(Vector3 v, int axis) => axis == 0 ? v.x : axis == 1 ? v.y : v.z;
 
-    static bool Overlap(BoxCollider a, BoxCollider b)
-    {
-        var (amin, amax) = a.Bounds();
-        var (bmin, bmax) = b.Bounds();
-        return amin.x < bmax.x && bmin.x < amax.x && amin.y < bmax.y && bmin.y < amax.y && amin.z < bmax.z && bmin.z < amax.z;
-    }
+    static bool Overlap((Vector3 min, Vector3 max) a, (Vector3 min, Vector3 max) b) =>
+        a.min.x < b.max.x && b.min.x < a.max.x && a.min.y < b.max.y && b.min.y < a.max.y && a.min.z < b.max.z && b.min.z < a.max.z;
 
     // The physics step: OnTriggerEnter and OnTriggerExit, to both sides, when a trigger starts or stops overlapping.
     internal static void Step()
     {
         var boxes = Boxes();
+        var bounds = boxes.Select(b => b.Bounds()).ToArray();
         var now = new HashSet<(BoxCollider, BoxCollider)>();
         for (int i = 0; i < boxes.Length; i++)
             for (int j = i + 1; j < boxes.Length; j++)
-                if ((boxes[i].isTrigger || boxes[j].isTrigger) && boxes[i].gameObject != boxes[j].gameObject && Overlap(boxes[i], boxes[j]))
+                if ((boxes[i].isTrigger || boxes[j].isTrigger) && boxes[i].gameObject != boxes[j].gameObject && Overlap(bounds[i], bounds[j]))
                     now.Add((boxes[i], boxes[j]));
         foreach (var (a, b) in now.Except(contacts).ToList())
             Send(a, b, "OnTriggerEnter");
