@@ -101,17 +101,18 @@ public class BuildingPlacementHandler : MonoBehaviour
     }
     
 
+    int overlaps = 0;
     /// <summary>
-    /// Any trigger contact marks the spot blocked and any exit clears it. This is a single flag,
-    /// not a count of overlaps.
+    /// Any trigger contact marks the spot blocked; it clears once the last overlap exits.
     /// </summary>
     private void OnTriggerEnter()
     {
+        overlaps++;
         badSpot = true;
     }
     private void OnTriggerExit()
     {
-        badSpot = false;
+        badSpot = --overlaps > 0;
     }
 
     public bool CanBePlaced() {
@@ -175,8 +176,8 @@ public class BuildingPlacementHandler : MonoBehaviour
     
     public bool TryConfirmPlacement(bool overrideCheck = false)
     {
-        // overrideCheck skips the blocked check and OnPlaceAction. Cancelling uses it to leave
-        // placement mode.
+        // overrideCheck skips the blocked check, OnPlaceAction and Place. Cancelling uses it to
+        // leave placement mode.
         if (!overrideCheck && badSpot)
             return false;
 
@@ -192,8 +193,8 @@ public class BuildingPlacementHandler : MonoBehaviour
         }
         materialSwapper.SetAsConstructionBuilding();
 
-        // Only a purchase calls Place. A move just restores the normal materials.
-        if (isBuying)
+        // Only a confirmed purchase calls Place. A move just restores the normal materials.
+        if (isBuying && !overrideCheck)
         {
             runtimeBuilding.Place();
         }
@@ -216,7 +217,7 @@ public class BuildingPlacementHandler : MonoBehaviour
             OnCancelAction();
         }
         // Confirms with override so the colliders shrink back and placing ends without firing
-        // OnPlaceAction.
+        // OnPlaceAction or placing a purchase.
         TryConfirmPlacement(true);
         ResetMaterials();
         EnableNightLight();

@@ -105,6 +105,10 @@ public class JobTests : SceneTest
         Assert.Equal(new Vector3(8, 4, 8), house.GetComponent<BoxCollider>().size);
         Assert.Contains(house.transform.Cast<Transform>(), t => t.name == "NightLight(Clone)");
         Assert.Null(Find("PlacementPanel"));
+        // The next purchase starts on the first and is dragged off it onto the editor-placed house.
+        Run(Buy, Drag.Replace("150", "375"), "call PlacementUI PlacementUI Confirm");
+        var second = Placement.objectBeingPlaced;
+        Assert.Equal((Vector3.zero, Color.red), (second.transform.position, ColourOf(second)));
     }
 
     [Fact]
@@ -134,6 +138,8 @@ public class JobTests : SceneTest
         Run(Buy, "call PlacementUI PlacementUI Cancel");
         Assert.Null(Find("House(Clone)"));
         Assert.Null(Placement.objectBeingPlaced);
+        Run(Buy, "call House(Clone) BuildingPlacementHandler CancelModification");
+        Assert.Equal(RuntimeBuilding.State.Produce, Get<RuntimeBuilding>("House(Clone)").state);
     }
 
     [Fact]
