@@ -27,7 +27,7 @@ public class BuildingPlacementHandler : MonoBehaviour
     int targetColorIndex = 0;
     bool placing = false;
     Color targetColor;
-    bool badSpot = false;
+    bool badSpot => overlaps > 0;
     BuildingData buildingData;
 
     Vector3 originalPos;
@@ -108,11 +108,10 @@ public class BuildingPlacementHandler : MonoBehaviour
     private void OnTriggerEnter()
     {
         overlaps++;
-        badSpot = true;
     }
     private void OnTriggerExit()
     {
-        badSpot = --overlaps > 0;
+        overlaps--;
     }
 
     public bool CanBePlaced() {
