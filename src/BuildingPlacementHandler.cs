@@ -80,7 +80,7 @@ public class BuildingPlacementHandler : MonoBehaviour
     {
         if (!IsPlacing) return;
         // Snaps to multiples of gridSize, so a building can only stand on grid points.
-        transform.position = Cursor.I.transform.position.SnapToGrid((float)gridSize);
+        transform.position = Cursor.I.transform.position.SnapToGrid(gridSize);
         // Materials swap only when the blocked state changes, not on every frame.
         if (badSpot!=wasBadSpot)
         {
@@ -230,7 +230,7 @@ public class BuildingPlacementHandler : MonoBehaviour
         Plane plane = new Plane(Vector3.up, Vector3.zero);
         if (plane.Raycast(ray, out fade))
         {
-            targetObj.position = ray.GetPoint(fade).SnapToGrid((float)gridSize);
+            targetObj.position = ray.GetPoint(fade).SnapToGrid(gridSize);
         }
     }
 

@@ -89,8 +89,7 @@ public class CameraManager : MonoBehaviour
             Debug.DrawRay(R.origin, R.direction*1000, Color.cyan);
             RaycastHit RH;
 
-            bool canDrag = false;
-            canDrag = Physics.Raycast(R, out RH, 1000, groundLayer.value);
+            bool canDrag = Physics.Raycast(R, out RH, 1000, groundLayer.value);
 
             if (canDrag) 
             {

@@ -46,7 +46,7 @@ public class DisplayManager : MonoBehaviour
         // player can reach.
         exp.text = player.Exp.ToString()+ "/" + lsys.expNeededToPassLevel[player.Level];
         // The fraction of the level completed. Example: 30 of 120 gives 0.25.
-        expSlider.value = (float)player.Exp / (float)lsys.expNeededToPassLevel[player.Level];
+        expSlider.value = (float)player.Exp / lsys.expNeededToPassLevel[player.Level];
 
         diamondTxt.text = player.GetResourceValueByName("Diamonds").ToString();
         coinsTxt.text = player.GetResourceValueByName("Coins").ToString();
