@@ -225,12 +225,12 @@ public class BuildingPlacementHandler : MonoBehaviour
     private void PlaceObjectOnGrid(Transform targetObj, Vector3 screenPosition, bool init = false)
     {
         Ray ray = mainCamera.ScreenPointToRay(screenPosition);
-        float fade;
+        float distance;
         // Projects onto the horizontal plane at y = 0, not onto groundMask.
         Plane plane = new Plane(Vector3.up, Vector3.zero);
-        if (plane.Raycast(ray, out fade))
+        if (plane.Raycast(ray, out distance))
         {
-            targetObj.position = ray.GetPoint(fade).SnapToGrid(gridSize);
+            targetObj.position = ray.GetPoint(distance).SnapToGrid(gridSize);
         }
     }
 

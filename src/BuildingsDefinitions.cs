@@ -34,13 +34,13 @@ public class BuildingsDefinitions : MonoBehaviour
 
         foreach(var buildingGroup in buildingGroups)
         {
-            foreach(var _building in buildingGroup.buildingsList)
+            foreach(var building in buildingGroup.buildingsList)
             {
-                foreach(var _upgrade in _building.upgrades)
+                foreach(var upgrade in building.upgrades)
                 {
-                    yield return _upgrade;
+                    yield return upgrade;
                 }
-                yield return _building;
+                yield return building;
             }
         }
     }
@@ -53,17 +53,17 @@ public class BuildingsDefinitions : MonoBehaviour
     {
         foreach (var buildingGroup in buildingGroups)
         {
-            foreach (var _building in buildingGroup.buildingsList)
+            foreach (var building in buildingGroup.buildingsList)
             {
-                if(_building.name == buildingName)
+                if(building.name == buildingName)
                 {
-                    return _building;
+                    return building;
                 }
-                foreach (var _upgrade in _building.upgrades)
+                foreach (var upgrade in building.upgrades)
                 {
-                    if (_upgrade.name == buildingName)
+                    if (upgrade.name == buildingName)
                     {
-                        return _upgrade;
+                        return upgrade;
                     }
                 }
             }

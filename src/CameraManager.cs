@@ -148,8 +148,8 @@ public class CameraManager : MonoBehaviour
             }
             else if (!lastTouches[0] && !lastTouches[lastTouches.Count - 1] )
             {
-                bool wasAllDisabled = lastTouches.Any((bool touch) => { return touch; });
-                if(wasAllDisabled)
+                bool wasAnyPressed = lastTouches.Any((bool touch) => { return touch; });
+                if(wasAnyPressed)
                 {
                     for (int i = 0; i < lastTouches.Count; i++)
                     {
@@ -208,9 +208,9 @@ public class CameraManager : MonoBehaviour
 
             // The change in angle between the finger vectors, in radians, scaled by 100 into
             // degrees of turn.
-            float cross = Mathf.Atan2(v2.x, v2.y) - Mathf.Atan2(v1.x, v1.y);
+            float angleChange = Mathf.Atan2(v2.x, v2.y) - Mathf.Atan2(v1.x, v1.y);
 
-            RotateCam(cross*100);
+            RotateCam(angleChange*100);
         }
         lastFrameTouches = Input.touches;
         return false;
@@ -272,15 +272,15 @@ public class CameraManager : MonoBehaviour
         RaycastHit RH;
 		if (Physics.Raycast(R, out RH, 1000))
 		{
-			var placementSpot_other = RH.collider.GetComponent<BuildingPlacementHandler>();
-			if (placementSpot_other != null && Placement.objectBeingPlaced == null)
+			var pickedBuilding = RH.collider.GetComponent<BuildingPlacementHandler>();
+			if (pickedBuilding != null && Placement.objectBeingPlaced == null)
 			{
-                Vector3 newPos = placementSpot_other.transform.position;
+                Vector3 newPos = pickedBuilding.transform.position;
                 // Flattened so the rig stays on the ground plane while it centres on the picked
                 // building.
                 newPos.y = 0;
                 transform.root.position = newPos;
-				placementSpot_other.ModifyPlacement();
+				pickedBuilding.ModifyPlacement();
 			}
 		}
 

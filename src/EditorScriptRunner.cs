@@ -23,9 +23,9 @@ public class EditorScriptRunner : MonoBehaviour
         
         var list = defs.buildingGroups;
         // Swaps building groups 2 and 3, so at least four groups are required.
-        var shift1 = list[3];
+        var group3 = list[3];
         list[3] = list[2];
-        list[2] = shift1;
+        list[2] = group3;
         
     }
 }

@@ -65,17 +65,17 @@ public class FirstPersonMode : MonoBehaviour
 	/// <summary>
 	/// Passing true also re-enables the colliders. Passing false never disables them.
 	/// </summary>
-	static void SetBuildingsTrigger(bool b)
+	static void SetBuildingsTrigger(bool isTrigger)
 	{
 		foreach(RuntimeBuilding building in FindObjectsOfType<RuntimeBuilding>())
 		{
             if (!building.walkThrough)
             {
-                var mains = building.GetComponents<Collider>();
-                foreach (var col in mains)
+                var colliders = building.GetComponents<Collider>();
+                foreach (var col in colliders)
                 {
-                    col.isTrigger = b;
-                    if (b)
+                    col.isTrigger = isTrigger;
+                    if (isTrigger)
                         col.enabled = true;
                 }
             }
