@@ -12,7 +12,7 @@ public class JobTests : SceneTest
     const string SignUp = "set Username Text text Bob\nset Password Text text secret\ncall LoginPopup LoginManager SignUp";
 
     [Fact]
-    public void J01_SignUpSavesTheHashedLoginAndClosesThePopupASecondLater()
+    public void SignUpSavesTheHashedLoginAndClosesThePopupASecondLater()
     {
         Run(SignUp);
         var lines = File.ReadAllLines(DataFile("loginData"));
@@ -25,7 +25,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void J02_LogInTakesTheNameInAnyCaseAndTheExactPassword()
+    public void LogInTakesTheNameInAnyCaseAndTheExactPassword()
     {
         Run(SignUp);
         ExampleScene.Build();
@@ -35,7 +35,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void J03_HudShowsThePlayer()
+    public void HudShowsThePlayer()
     {
         Run("set Player Player Exp 25\nframes 1");
         Assert.Equal(0.25f, Get<Slider>("ExpSlider").value);
@@ -44,7 +44,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void J04_ExperienceAtTheNeedPassesTheLevel()
+    public void ExperienceAtTheNeedPassesTheLevel()
     {
         Player.Instance.energy.count = 3;
         Run("call LevelingSystem LevelingSystem AddExp 100");
@@ -54,7 +54,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void J05_LevelUpWindowListsTheBuildingsOfTheNewLevel()
+    public void LevelUpWindowListsTheBuildingsOfTheNewLevel()
     {
         Run("call LevelingSystem LevelingSystem AddExp 100\nframes 1");
         var unlocked = Find("LevelUpWindow(Clone)").GetComponentsInChildren<UnlockedObject>();
@@ -62,7 +62,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void J06_ShopListsTheBaseBuildingsAndUnlocksThemByLevel()
+    public void ShopListsTheBaseBuildingsAndUnlocksThemByLevel()
     {
         Run("click MenuButton\nframes 1");
         var items = UnityEngine.Object.FindObjectsOfType<BuildingsItem>();
@@ -75,7 +75,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void J07_ConfirmingTheDialogBuysTheBuildingAndStartsPlacingIt()
+    public void ConfirmingTheDialogBuysTheBuildingAndStartsPlacingIt()
     {
         Run("click MenuButton\nframes 1\ncall Item(Clone)#2 BuildingsItem ShowDetailsInfo");
         var dialog = Get<BuildConfirmDialog>("BuildConfirmDialog(Clone)");
@@ -88,7 +88,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void J08_PlacingIsRefusedOnAnotherBuildingAndConfirmedOnAFreeSpot()
+    public void PlacingIsRefusedOnAnotherBuildingAndConfirmedOnAFreeSpot()
     {
         Run(CloseLogin, Buy);
         var house = Find("House(Clone)");
@@ -112,7 +112,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void J09_ALongPressMovesABuildingAndConfirmRestoresIt()
+    public void ALongPressMovesABuildingAndConfirmRestoresIt()
     {
         var house = Find("House");
         house.transform.position = new Vector3(10, 0, 0);
@@ -129,7 +129,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void J10_CancelPutsAMoveBackAndDropsAPurchase()
+    public void CancelPutsAMoveBackAndDropsAPurchase()
     {
         Run(CloseLogin, LongPress, Drag, "call PlacementUI PlacementUI Cancel");
         var house = Find("House");
@@ -143,7 +143,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void J11_DeleteRemovesTheBuildingOnceConfirmed()
+    public void DeleteRemovesTheBuildingOnceConfirmed()
     {
         Run(CloseLogin, LongPress, "call PlacementUI PlacementUI Delete");
         Assert.NotNull(Find("House"));
@@ -153,7 +153,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void J12_AnUpgradeTakesTheOldBuildingsSpot()
+    public void AnUpgradeTakesTheOldBuildingsSpot()
     {
         var old = Find("House");
         old.transform.position = new Vector3(30, 0, 10);
@@ -170,7 +170,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void J13_TheCameraPansZoomsRotatesAndEasesToTheCursor()
+    public void TheCameraPansZoomsRotatesAndEasesToTheCursor()
     {
         Transform root = Find("Cursor").transform, rig = Find("CameraRig").transform, cam = Find("Main Camera").transform;
         Run(CloseLogin, Drag);
@@ -190,7 +190,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void J14_KeyOneSavesTheRootBuildings()
+    public void KeyOneSavesTheRootBuildings()
     {
         Run("key 1\nframes 1");
         using (var reader = new BinaryReader(File.OpenRead(DataFile("mapData"))))
@@ -199,7 +199,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void J15_TheNextStartRecreatesTheSavedBuildings()
+    public void TheNextStartRecreatesTheSavedBuildings()
     {
         Find("House").transform.position = new Vector3(20, 0, 10);
         Run("key 1\nframes 1");
@@ -209,7 +209,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void J16_ARemovedMapLoadsNothingOnTheNextStart()
+    public void ARemovedMapLoadsNothingOnTheNextStart()
     {
         Run("key 1\nframes 1\ncall MapLoader MapLoader RemoveMap");
         Assert.False(File.Exists(DataFile("mapData")));
@@ -218,7 +218,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void J17_FirstPersonMakesBuildingsSolidAndCancelReversesIt()
+    public void FirstPersonMakesBuildingsSolidAndCancelReversesIt()
     {
         var farm = UnityEngine.Object.Instantiate(BuildingsDefinitions.Instance.GetBuildingByName("Farm").prefab);
         var house = Find("House");
@@ -238,14 +238,14 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void J18_AClickOnTheAnimatedButtonInvokesItsOnClick()
+    public void AClickOnTheAnimatedButtonInvokesItsOnClick()
     {
         Run("click MenuButton");
         Assert.NotNull(Find("ShopWindow"));
     }
 
     [Fact]
-    public void J19_RunNowSwapsGroupsTwoAndThreeOnce()
+    public void RunNowSwapsGroupsTwoAndThreeOnce()
     {
         Run("set Definitions EditorScriptRunner runNow True\nframes 2");
         Assert.Equal(new[] { "Homes", "Farms", "Towers", "Shops" }, BuildingsDefinitions.Instance.buildingGroups.Select(g => g.buildingsGroupName));
@@ -253,7 +253,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void J20_TheCatalogueFindsBuildingsByNameByPrefabAndInAList()
+    public void TheCatalogueFindsBuildingsByNameByPrefabAndInAList()
     {
         var defs = BuildingsDefinitions.Instance;
         Assert.Equal("Villa", defs.GetBuildingByName("Villa").name);
@@ -267,7 +267,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void J21_TheEditorPlacedBuildingStartsProducingWithItsLight()
+    public void TheEditorPlacedBuildingStartsProducingWithItsLight()
     {
         var house = Find("House");
         Assert.Equal((RuntimeBuilding.State.Produce, Color.white), (house.GetComponent<RuntimeBuilding>().state, ColourOf(house)));
